@@ -48,6 +48,7 @@ namespace MibeBex.Helpers
                         Result.Data = default(U);
                         Result.Status = r.Status;
                         Result.Code = r.Code;
+                        if (r.Messages != null) Result.Messages = r.Messages;
                     }
                 }
                 else
@@ -97,6 +98,7 @@ namespace MibeBex.Helpers
                         Result.Data = default(U);
                         Result.Status = r.Status;
                         Result.Code = r.Code;
+                        if (r.Messages != null) Result.Messages = r.Messages;
                     }
                 }
                 else

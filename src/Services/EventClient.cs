@@ -33,7 +33,7 @@ namespace MibeBex.Services
         /// <summary>
         /// Every request fails after five seconds and surfaces as a local error from ToService.
         /// </summary>
-        HttpClient client = new HttpClient() { Timeout = TimeSpan.FromSeconds(5) };
+        HttpClient client = new HttpClient() { Timeout = TimeSpan.FromSeconds(5), BaseAddress = new Uri(App.ServiceAddress) };
         private string token;
         private UserModel user = null;
 
@@ -49,7 +49,6 @@ namespace MibeBex.Services
 				// phone appends another value.
 				client.DefaultRequestHeaders.Add("Accept-Language", DependencyService.Get<ILocalize>().GetCurrentCultureInfo().ToString());
 			}
-            client.Timeout = TimeSpan.FromSeconds(5);
         }
 
         /// <summary>

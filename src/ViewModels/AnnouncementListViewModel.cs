@@ -1,7 +1,5 @@
 using MibeBex.Models;
 using MibeBex.Pages.EventMomentPages.DetailPages;
-using MibeBex.Resx;
-using Quarolor.Contracts.DataTransferObjects.Core;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.ObjectModel;
@@ -21,9 +19,9 @@ namespace MibeBex.ViewModels
         public ICommand RefreshCommand { get; private set; }
         public ICommand SelectedCommand { get; private set; }
 
-        public ObservableCollection<AnnouncementModel> ItemSource { get; private set; }
-        private AnnouncementModel _selectedItem;
-        public AnnouncementModel SelectedItem
+        public ObservableCollection<AnnounceModel> ItemSource { get; private set; }
+        private AnnounceModel _selectedItem;
+        public AnnounceModel SelectedItem
         {
             get
             {
@@ -52,19 +50,19 @@ namespace MibeBex.ViewModels
             }
         }
 
-        public AnnouncementListViewModel(EventModel item, ObservableCollection<AnnouncementModel> announcementList)
+        public AnnouncementListViewModel(EventModel item, ObservableCollection<AnnounceModel> announcementList)
         {
             ItemSource = announcementList;
             EventItem = item;
             RefreshCommand = new Command(Refresh);
-            SelectedCommand = new Command<AnnouncementModel>(Selected);
+            SelectedCommand = new Command<AnnounceModel>(Selected);
         }
 
         /// <summary>
         /// Reads SelectedItem rather than the argument. A tap on an item that is already selected
         /// gives no property change, so SelectedItem stays null and the tap is ignored.
         /// </summary>
-        private async void Selected(AnnouncementModel item)
+        private async void Selected(AnnounceModel item)
         {
             if (SelectedItem == null)
             {
@@ -74,7 +72,7 @@ namespace MibeBex.ViewModels
             // two copies.
             if (PopupNavigation.Instance.PopupStack.Count == 0)
             {
-                await PopupNavigation.Instance.PushAsync(new AnnouncementPopupPage(SelectedItem), true);
+                await PopupNavigation.Instance.PushAsync(new AnnouncePopupPage(SelectedItem), true);
             }
 
             // Clearing the selection lets the same announcement be tapped again. It also fires
@@ -90,7 +88,7 @@ namespace MibeBex.ViewModels
         {
             IsRefreshing = true;
 
-            var annList = await Helpers.DTOtoDataModelConverter.GetAnnouncements(EventItem.EventID);
+            var annList = await Helpers.DTOtoDataModelConverter.GetAnnounceModel(EventItem);
             var diffCount = annList.Count - ItemSource.Count;
 
             if (diffCount > 0)

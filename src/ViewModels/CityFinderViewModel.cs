@@ -9,7 +9,6 @@ using MibeBex.ViewModels;
 using Xamarin.Forms;
 using MibeBex.Models;
 using MibeBex.Pages;
-using Quarolor.Contracts.DataTransferObjects.City;
 using MibeBex.Utils;
 
 namespace MibeBex.ViewModels

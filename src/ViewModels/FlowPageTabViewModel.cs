@@ -1,6 +1,5 @@
 using MibeBex.Helpers;
 using MibeBex.Models;
-using MibeBex.Resx;
 using MibeBex.Utils;
 using System;
 using System.Collections.Generic;

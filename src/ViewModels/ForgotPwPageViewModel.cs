@@ -1,6 +1,5 @@
 using MibeBex.Helpers;
 using MibeBex.Pages.LoginRegisterPages;
-using MibeBex.Resx;
 using MibeBex.Utils;
 using System;
 using System.Windows.Input;

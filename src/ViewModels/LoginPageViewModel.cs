@@ -1,7 +1,6 @@
 using MibeBex.Helpers;
 using MibeBex.Pages;
 using MibeBex.Pages.LoginRegisterPages;
-using MibeBex.Resx;
 using MibeBex.Services;
 using MibeBex.Utils;
 using Com.OneSignal;

@@ -1,6 +1,5 @@
 using MibeBex.Models;
 using MibeBex.Pages.EventMomentPages.DetailPages;
-using MibeBex.Resx;
 using MibeBex.Utils;
 using Plugin.Messaging;
 using Plugin.Permissions;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using MibeBex.CustomControls.CollapseView;
-using MibeBex.CustomControls.DrawerPopup;
 using MibeBex.CustomControls.Pages;
 using MibeBex.CustomControls.Views;
 using MibeBex.Helpers;

@@ -12,8 +12,6 @@ using Plugin.Permissions.Abstractions;
 using System.Threading;
 using MibeBex.Utils;
 using MibeBex.Pages.SearchPages;
-using Quarolor.Contracts.DataTransferObjects.Events;
-using Quarolor.Contracts.DataTransferObjects.Applications;
 using MibeBex.Helpers;
 using MibeBex.Models;
 using MibeBex.CustomControls.Views;

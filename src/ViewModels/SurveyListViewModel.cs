@@ -1,7 +1,6 @@
 using MibeBex.Helpers;
 using MibeBex.Models;
 using MibeBex.Pages.EventMomentPages.DetailPages;
-using MibeBex.Resx;
 using MibeBex.Utils;
 using Rg.Plugins.Popup.Services;
 using System.Collections.ObjectModel;

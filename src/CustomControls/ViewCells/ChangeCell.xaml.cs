@@ -1,7 +1,5 @@
 using System;
 using System.CodeDom.Compiler;
-using MibeBex.CustomControls.CustomControlModels;
-using MibeBex.CustomControls.ViewModels;
 using MibeBex.CustomControls.Views;
 using MibeBex.Helpers;
 using Xamarin.Forms;
@@ -11,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MibeBex.CustomControls.ViewCells
 {
-    [XamlFilePath("CustomControls\\ViewCells\\ChangeCell.xaml")]
 	public partial class ChangeCell : ViewCell, IDisposable
 	{
         public static readonly BindableProperty TextFieldProperty = BindableProperty.Create(propertyName: "TextField", returnType: typeof(string), declaringType: typeof(ImageSwitchCell), defaultValue: default(string));

@@ -42,11 +42,11 @@ namespace MibeBex.CustomControls.Views
             // starts collapsed.
             if (IsCitySelected)
             {
-                ScaleTo(1,100);
+                this.ScaleTo(1,100);
             }
             else
             {
-                ScaleTo(0, 100);
+                this.ScaleTo(0, 100);
             }
             Aspect = Aspect.AspectFit;
             DownsampleToViewSize = true;

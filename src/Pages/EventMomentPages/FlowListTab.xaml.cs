@@ -8,7 +8,6 @@ using MibeBex.CustomControls.Pages;
 
 namespace MibeBex.Pages.EventMomentPages
 {
-    [XamlFilePath("Pages\\EventMomentPages\\FlowListTab.xaml")]
     public partial class FlowListTab : ContentPage,IPageLifetime
     {
         public FlowListTab(EventModel item, List<List<EventFlowModel>> dayList)

@@ -7,7 +7,6 @@ using MibeBex.ViewModels;
 
 using Rg.Plugins.Popup.Contracts;
 using MibeBex.CustomControls.Pages;
-using MibeBex.CustomControls.Services;
 
 namespace MibeBex.Pages.EventMomentPages
 {

@@ -1,6 +1,4 @@
 using MibeBex.CustomControls.Pages;
-using MibeBex.ViewModels.BasePages;
-using MibeBex.ViewModels.EventViewModels;
 using Xamarin.Forms.Xaml;
 
 namespace MibeBex.Pages.EventPages

@@ -105,7 +105,7 @@ namespace MibeBex.Pages.SearchPages
             if (result)
             {
                 ServiceResponseDTO<ResultDTO> result1 = await App.EventClient.SubscribeEvent(new EventSubscribeDTO { EventKey = list[0].EventID });
-                if (result1.Status == Constants.EServiceResponseStatus.Success)
+                if (result1.Status == Quarolor.Contracts.Constants.EServiceResponseStatus.Success)
                 {
                     ToastUtil.Instance.Show(result1.Data.Message);
                     // Both outcomes show a toast and replace MainPage with a fresh navigation

@@ -6,7 +6,6 @@ using MibeBex.Services;
 using MibeBex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MibeBex.Renderers;
 using FormsControls.Base;
 
 namespace MibeBex.Pages.SettingsPages

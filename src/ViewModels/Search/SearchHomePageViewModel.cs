@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Windows.Input;
-using MibeBex.Constants;
 using MibeBex.Helpers;
 using MibeBex.Models;
 using MibeBex.Pages;
-using MibeBex.Pages.SettingsPages.ReportPage;
 using MibeBex.Utils;
 using Plugin.Settings;
 using Xamarin.Forms;

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 
-using MibeBex.Constants;
 using MibeBex.Helpers;
 using MibeBex.Models;
 using MibeBex.Models.Search;
 using MibeBex.Pages;
-using MibeBex.Pages.SettingsPages.ReportPage;
 using MibeBex.Utils;
 using Plugin.Settings;
 using Xamarin.Forms;

@@ -70,7 +70,7 @@ namespace MibeBex.ViewModels.Search.DetailPages
                 });
                 // On success the message comes from response.Data, otherwise from the response
                 // itself. Either way a toast is shown and navigation continues.
-                if (response.Status == EServiceResponseStatus.COMPLETE)
+                if (response.Status == EServiceResponseStatus.Success)
                 {
                     ToastUtil.Instance.Show(response.Data.Message);
                 }

@@ -1,0 +1,7 @@
+namespace Quarolor.Contracts.DataTransferObjects
+{
+    public class RegisteredEventTagsDTO
+    {
+        public string EventKey { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MibeBex.Models
+{
+    public class CategoryModel
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace MibeBex.Models.Settings
+{
+    public class SettingsItemModel
+    {
+        public Action Command { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MibeBex.Models
+{
+    public class SwipePageListModel
+    {
+        public string Description { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MibeBex.Utils
+{
+    public interface IToastUtil
+    {
+        void Show(string message);
+    }
+}
