@@ -35,7 +35,15 @@ namespace MibeBex.Host
             {
                 shown = null;
                 appeared = new List<Page>();
-                new App().SendStart();
+                var app = new App();
+                // A phone drops the modal pages when the main page is replaced.
+                app.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == nameof(Application.MainPage))
+                        while (app.MainPage.Navigation.ModalStack.Count > 0)
+                            app.MainPage.Navigation.PopModalAsync(false);
+                };
+                app.SendStart();
             });
         }
 
