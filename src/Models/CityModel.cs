@@ -10,7 +10,12 @@ namespace MibeBex.Models
         public int ID { get; set; }
         public string Name { get; set; }
         public string ImageUrl { get; set; }
-        public bool IsFavourite { get; set; }
+        private bool _isFavourite;
+        public bool IsFavourite
+        {
+            get { return _isFavourite; }
+            set { _isFavourite = value; OnPropertyChanged(); }
+        }
 
         public void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {

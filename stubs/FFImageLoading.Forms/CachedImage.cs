@@ -57,7 +57,10 @@ namespace FFImageLoading.Forms
             // OriginalString: Uri lower-cases the host part, and manifest names are case-sensitive.
             var name = uri.OriginalString.Substring("resource://".Length);
             Stream = token => Task.FromResult(AppAssembly().GetManifestResourceStream(name));
+            Uri = uri;
         }
+
+        public Uri Uri { get; }
 
         static Assembly AppAssembly()
         {

@@ -32,7 +32,10 @@ namespace MibeBex.Host
 
         public bool Nested { get; internal set; }
 
-        public override string ToString() => (Nested ? "    " : "") + "[" + Number + "] " + Kind + (Kind == "row" ? " " + Row + ":" : "") + " " + Text;
+        /// <summary>The app's own images a row or an image button shows (they mark a state: chosen, favourite), or "".</summary>
+        public string State { get; internal set; } = "";
+
+        public override string ToString() => (Nested ? "    " : "") + "[" + Number + "] " + Kind + (Kind == "row" ? " " + Row + ":" : "") + " " + Text + State;
     }
 
     public static class Screen
@@ -92,6 +95,8 @@ namespace MibeBex.Host
             void Add(string kind, string text, object target, bool nested = false, View owner = null, int row = 0, int section = 0)
             {
                 list.Add(new ScreenElement { Number = list.Count, Kind = kind, Text = text, Target = target, Nested = nested, Owner = owner, Row = row, Section = section });
+                if (kind == "row" || kind == "tap" && text == target.GetType().Name)
+                    list[list.Count - 1].State = Images((Element)target);
             }
             void Walk(Element e, bool nested)
             {
@@ -186,6 +191,23 @@ namespace MibeBex.Host
                 return "(none)";
             var title = chain.Reverse().Select(p => p.Title).FirstOrDefault(t => !string.IsNullOrEmpty(t));
             return chain[chain.Count - 1].GetType().Name + " " + title;
+        }
+
+        /// <summary>" [a.png ...]": the embedded-resource images shown (visible, not scaled to 0) in the element.</summary>
+        static string Images(Element root)
+        {
+            var names = new List<string>();
+            void Walk(Element e)
+            {
+                if (e is VisualElement v && (!v.IsVisible || v.Scale == 0))
+                    return;
+                if (e is Image image && image.Source is FFImageLoading.Forms.EmbeddedResourceImageSource source)
+                    names.Add(string.Join(".", source.Uri.OriginalString.Split('.').TakeLast(2)));
+                foreach (var child in e.LogicalChildren)
+                    Walk(child);
+            }
+            Walk(root);
+            return names.Count == 0 ? "" : " [" + string.Join(" ", names) + "]";
         }
 
         public static string LabelText(Label label) => label.Text ?? label.FormattedText?.ToString();
