@@ -1,4 +1,5 @@
-// Stand-in for the Plugin.Permissions package: a status per permission; a request grants, as a user tapping Allow, unless Denied holds it.
+// Stand-in for the Plugin.Permissions package: a status per permission; a request grants, as a user tapping Allow, unless Denied holds it; Failure makes a check throw.
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Plugin.Permissions.Abstractions;
@@ -28,8 +29,15 @@ namespace Plugin.Permissions
 
         public HashSet<Permission> Denied { get; } = new HashSet<Permission>();
 
+        /// <summary>When set, a check throws it, as on a platform that cannot answer.</summary>
+        public Exception Failure { get; set; }
+
         public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission)
         {
+            if (Failure != null)
+                return Task.FromException<PermissionStatus>(Failure);
+            if (Denied.Contains(permission))
+                return Task.FromResult(PermissionStatus.Denied);
             return Task.FromResult(statuses.TryGetValue(permission, out var status) ? status : PermissionStatus.Unknown);
         }
 

@@ -70,6 +70,7 @@ namespace MibeBex.Tests
                     }
                 OneSignal.Current.Tags.Clear();
                 CrossPermissions.Current.Denied.Clear();
+                CrossPermissions.Current.Failure = null;
             });
             HostLog.Clear();
             return s;
