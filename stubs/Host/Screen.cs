@@ -50,7 +50,7 @@ namespace MibeBex.Host
 
         public static Cell CellFor(ListView list, object item)
         {
-            var known = cells.GetOrCreateValue(list);
+            var known = cells.GetValue(list, _ => new Dictionary<object, Cell>(ReferenceEqualityComparer.Instance));
             var key = item ?? list;
             if (known.TryGetValue(key, out var cell))
                 return cell;

@@ -1,4 +1,4 @@
-// Stand-in for the Plugin.Permissions package: a status per permission; a request grants, as a user tapping Allow, unless Denied holds it.
+// Stand-in for the Plugin.Permissions package: a status per permission; a request grants, as a user tapping Allow, unless Denied holds it (then a check reports it denied too).
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Plugin.Permissions.Abstractions;
@@ -30,7 +30,7 @@ namespace Plugin.Permissions
 
         public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission)
         {
-            return Task.FromResult(statuses.TryGetValue(permission, out var status) ? status : PermissionStatus.Unknown);
+            return Task.FromResult(Denied.Contains(permission) ? PermissionStatus.Denied : statuses.TryGetValue(permission, out var status) ? status : PermissionStatus.Unknown);
         }
 
         public Task<bool> ShouldShowRequestPermissionRationaleAsync(Permission permission)

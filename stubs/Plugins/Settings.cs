@@ -9,7 +9,7 @@ namespace Plugin.Settings
     public class CrossSettings
     {
         public static string FilePath { get; set; } = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "MibeBex", "settings.json");
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "MibeBex", "settings.json");
 
         public static CrossSettings Current { get; } = new CrossSettings();
 
