@@ -221,6 +221,13 @@ namespace MibeBex.Host
 
         public static void Pin(int number) => Act(number, e => As<Maps.Pin>(e).SendClicked());
 
+        /// <summary>Opens an app page that no page opens (by its type name, parameterless ctor), pushed as the app's ForthNavigation does.</summary>
+        public static void Open(string typeName) => Run(() =>
+        {
+            var type = typeof(App).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Page).IsAssignableFrom(t)) ?? throw new ArgumentException("There is no page " + typeName + ".");
+            Application.Current.MainPage.Navigation.PushAsync((Page)Activator.CreateInstance(type));
+        });
+
         // Runs on the main thread after each batch of work.
         internal static void OnIdle()
         {

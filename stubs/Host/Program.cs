@@ -3,6 +3,8 @@ using System;
 using System.Globalization;
 using MibeBex.Host;
 using Plugin.Geolocator.Abstractions;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
 
 var service = "http://127.0.0.1:5080/";
 var position = new Position { Latitude = 40.7128, Longitude = -74.0060 };
@@ -13,13 +15,15 @@ for (int i = 0; i + 1 < args.Length; i += 2)
     else if (args[i] == "--position")
     {
         var p = args[i + 1].Split(',');
-        position = new Position { Latitude = double.Parse(p[0], CultureInfo.InvariantCulture), Longitude = double.Parse(p[1], CultureInfo.InvariantCulture) };
+        position = args[i + 1] == "none" ? null : new Position { Latitude = double.Parse(p[0], CultureInfo.InvariantCulture), Longitude = double.Parse(p[1], CultureInfo.InvariantCulture) };
     }
+    else if (args[i] == "--deny" && args[i + 1] == "location")
+        CrossPermissions.Current.Denied.Add(Permission.Location);
 }
 
 const string help = "commands: show | type <n> <text> | tap <n> | select <list#> <row#> | refresh <list#> | tab <n> | switch <n> | back | "
-    + "menu <row#> <k> | y | n | map | pin <n> | wait <text> | quit";
-Console.WriteLine("service " + service + ", position " + position.Latitude.ToString(CultureInfo.InvariantCulture) + "," + position.Longitude.ToString(CultureInfo.InvariantCulture));
+    + "menu <row#> <k> | y | n | map | pin <n> | open <page type> | wait <text> | quit";
+Console.WriteLine("service " + service + ", position " + (position == null ? "none" : position.Latitude.ToString(CultureInfo.InvariantCulture) + "," + position.Longitude.ToString(CultureInfo.InvariantCulture)));
 Console.WriteLine(help);
 AppHost.Start(service, position);
 
@@ -47,6 +51,7 @@ while ((line = Console.ReadLine()) != null)
             case "n": AppHost.Answer(false); break;
             case "map": AppHost.Map(); break;
             case "pin": AppHost.Pin(N(1)); break;
+            case "open": AppHost.Open(a[1]); break;
             case "wait":
                 var text = line.Trim().Substring(4).Trim();
                 Console.WriteLine(AppHost.WaitFor(() => AppHost.Shows(text), TimeSpan.FromSeconds(10)) ? "ok" : "timeout: " + text);
