@@ -84,8 +84,8 @@ namespace MibeBex.ViewModels
             SwipeRefreshCommand = new Command(SwipeRefresh);
             SwipeSelectedCommand = new Command<SwipePageListModel>(SwipeSelected);
 
-            // Both calls are fire-and-forget async voids, so userInfo may still be null when the
-            // settings toolbar item is first tapped.
+            // Both calls are fire-and-forget async voids; a settings tap that comes before the user
+            // has loaded waits for it.
             LoadUserInfo();
             Refresh();
         }
@@ -320,12 +320,12 @@ namespace MibeBex.ViewModels
 
         }
 
-        private void ToolbarClicked()
+        private async void ToolbarClicked()
         {
             var stack = Application.Current.MainPage.Navigation.NavigationStack;
             if (stack[stack.Count - 1].GetType() != typeof(SettingMainPage))
             {
-                ForthNavigation(new SettingMainPage(this.userInfo));
+                ForthNavigation(new SettingMainPage(this.userInfo ?? await App.EventClient.GetUser()));
             }
         }
 
