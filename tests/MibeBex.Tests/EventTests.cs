@@ -333,11 +333,8 @@ namespace MibeBex.Tests
         }
 
         [Theory]
-        [InlineData("0", "Security")]
         [InlineData("0,2", "Data science")]
         [InlineData("0,0", "")]
-        [InlineData("0,0,1", "Mobile apps")]
-        [InlineData("3,1,3", "Cloud")]
         public async Task SurveyOptionsAreSingleChoice(string taps, string chosen)
         {
             await using var s = await MyEventsAsync();

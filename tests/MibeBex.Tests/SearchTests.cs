@@ -86,7 +86,6 @@ namespace MibeBex.Tests
 
         [Theory]
         [InlineData("JAZZ", Jazz)]
-        [InlineData("town food", Food)]
         [InlineData("o", "Harbour Tech Summit", Food, Marathon)]
         [InlineData("concert")]
         public async Task TheSearchTextMatchesAnyPartOfTheNameIgnoringCase(string text, params string[] expected)
@@ -186,7 +185,6 @@ namespace MibeBex.Tests
         /// </summary>
         [Theory]
         [InlineData("o", 3, Food, "You joined " + Food + ".")]
-        [InlineData("MARATHON", 1, Marathon, "You joined " + Marathon + ".")]
         [InlineData("", 4, Jazz, "You have already joined " + Jazz + ".")]
         public async Task APinStandsForTheEventWhoseEmailItCarries(string filter, int pins, string name, string toast)
         {

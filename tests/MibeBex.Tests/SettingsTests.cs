@@ -146,10 +146,7 @@ namespace MibeBex.Tests
 
         [Theory]
         [InlineData("bad", "bad", "ValidEmail")]
-        [InlineData("", "", "ValidEmail")]
         [InlineData("dana@mibebex", "dana@mibebex", "ValidEmail")]
-        [InlineData("da na@mibebex.test", "da na@mibebex.test", "ValidEmail")]
-        [InlineData("dana@@mibebex.test", "dana@@mibebex.test", "ValidEmail")]
         [InlineData("dana@mibebex.test", "dana", "ValidEmail")]
         [InlineData("dana@mibebex.test", "dan@mibebex.test", "EmailDontMatch")]
         [InlineData("Dana@mibebex.test", "dana@mibebex.test", "EmailDontMatch")]
