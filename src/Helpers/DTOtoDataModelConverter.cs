@@ -136,7 +136,7 @@ namespace MibeBex.Helpers
         public static async Task<List<List<EventFlowModel>>> GetEventFlowModel(EventModel e)
         {
             var days = new List<List<EventFlowModel>>();
-            for (int i = 0; i < Math.Max(1, e.NumOfDay); i++)
+            for (int i = 0; i < e.NumOfDay; i++)
             {
                 days.Add(new List<EventFlowModel>());
             }
@@ -231,7 +231,7 @@ namespace MibeBex.Helpers
                 EventImages = d.Images == null ? new List<string>() : d.Images.ToList(),
                 Location = new LocationModel { Address = d.Address, Latitude = d.Latitude, Longitude = d.Longitude },
                 Category = new CategoryModel { Name = d.CategoryName },
-                peopleCountText = d.ParticipantCount + (d.ParticipantCount == 1 ? " participant" : " participants"),
+                peopleCountText = Count(d.ParticipantCount, AppResources.Participant, AppResources.Participants),
                 startEndDate = d.StartDate.ToString("d", DateTimeFormatInfo.InvariantInfo) + " - "
                     + d.StartDate.AddDays(numOfDay - 1).ToString("d", DateTimeFormatInfo.InvariantInfo),
                 IsNotification = true
@@ -246,22 +246,25 @@ namespace MibeBex.Helpers
             var span = (date.Kind == DateTimeKind.Utc ? DateTime.UtcNow : DateTime.Now) - date;
             if (span.TotalMinutes < 1)
             {
-                return "just now";
+                return AppResources.JustNow;
             }
             if (span.TotalHours < 1)
             {
-                return Ago((int)span.TotalMinutes, "minute");
+                return Count((int)span.TotalMinutes, AppResources.MinuteAgo, AppResources.MinutesAgo);
             }
             if (span.TotalDays < 1)
             {
-                return Ago((int)span.TotalHours, "hour");
+                return Count((int)span.TotalHours, AppResources.HourAgo, AppResources.HoursAgo);
             }
-            return Ago((int)span.TotalDays, "day");
+            return Count((int)span.TotalDays, AppResources.DayAgo, AppResources.DaysAgo);
         }
 
-        private static string Ago(int count, string unit)
+        /// <summary>
+        /// The text for one, or the other text with the count in it.
+        /// </summary>
+        private static string Count(int count, string one, string many)
         {
-            return count + " " + unit + (count == 1 ? "" : "s") + " ago";
+            return count == 1 ? one : string.Format(many, count);
         }
     }
 }

@@ -1,22 +1,9 @@
-using System;
-using System.Globalization;
-using Xamarin.Forms;
-
 namespace MibeBex.MarkupExtensions
 {
     /// <summary>
-    /// The checked option's row gets a light green background.
+    /// The checked option's row gets the same light green background as a favourite city's.
     /// </summary>
-    public class IsSelectedSurveyToColor : IValueConverter
+    public class IsSelectedSurveyToColor : IsSelectedCityToColor
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return (value is bool b && b) ? Color.FromHex("#E0F7EC") : Color.Transparent;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException();
-        }
     }
 }

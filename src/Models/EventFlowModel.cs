@@ -11,7 +11,12 @@ namespace MibeBex.Models
         public event PropertyChangedEventHandler PropertyChanged;
 
         public string FlowTime { get; set; }
-        public string FlowName { get; set; }
+        private string _flowName;
+        public string FlowName
+        {
+            get { return _flowName; }
+            set { _flowName = value; OnPropertyChanged(); }
+        }
         public string StatusSource { get; set; }
         public bool IsDone { get; set; }
         public bool IsDetailVisible { get; set; }

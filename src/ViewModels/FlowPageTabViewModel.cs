@@ -279,7 +279,6 @@ namespace MibeBex.ViewModels
                         if (item.FlowTime.Equals(ItemSource[i].FlowTime))
                         {
                             ItemSource[i].FlowName = item.FlowName;
-                            ItemSource[i].OnPropertyChanged("FlowName");
                         }
                     }
                 }

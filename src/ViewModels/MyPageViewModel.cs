@@ -322,10 +322,11 @@ namespace MibeBex.ViewModels
 
         private async void ToolbarClicked()
         {
+            var user = this.userInfo ?? await App.EventClient.GetUser();
             var stack = Application.Current.MainPage.Navigation.NavigationStack;
             if (stack[stack.Count - 1].GetType() != typeof(SettingMainPage))
             {
-                ForthNavigation(new SettingMainPage(this.userInfo ?? await App.EventClient.GetUser()));
+                ForthNavigation(new SettingMainPage(user));
             }
         }
 

@@ -131,8 +131,6 @@ namespace MibeBex.Host
         /// <summary>Sets the text of an Entry or SearchBar.</summary>
         public static void Type(int number, string text) => Act(number, e => As<InputView>(e).Text = text);
 
-        public static void Type(string placeholderOrText, string text) => Type(Find(placeholderOrText), text);
-
         /// <summary>A button's click, a tap gesture (of the view or the nearest parent that has one), a toolbar item, a tab, a row, a table cell, a switch or a pin.</summary>
         public static void Tap(int number) => Act(number, e =>
         {

@@ -1,6 +1,7 @@
 // Stands in for the phone platform project: what the phone's screen shows, read from the visible page.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -149,7 +150,7 @@ namespace MibeBex.Host
                         return;
                     case Maps.Map map:
                         var region = map.VisibleRegion ?? map.LastMoveToRegion;
-                        Add("map", region == null ? "" : region.Center.Latitude + "," + region.Center.Longitude + (map.VisibleRegion == null ? " (not shown yet)" : ""), e, nested);
+                        Add("map", region == null ? "" : region.Center.Latitude.ToString(CultureInfo.InvariantCulture) + "," + region.Center.Longitude.ToString(CultureInfo.InvariantCulture) + (map.VisibleRegion == null ? " (not shown yet)" : ""), e, nested);
                         foreach (var pin in map.Pins)
                             Add("pin", Quote(pin.Label) + " " + pin.Address, pin, true, map);
                         return;

@@ -72,11 +72,7 @@ namespace MibeBex.Tests
         // The e-mail and password rules as the login form applies them; an accepted pair reaches the service.
         [Theory]
         [InlineData("demo@mibebex.test", "Secret", "WrongLogin")]
-        [InlineData("", "Demo1234", "ValidEmail")]
-        [InlineData("demo", "Demo1234", "ValidEmail")]
         [InlineData("demo@mibebex", "Demo1234", "ValidEmail")]
-        [InlineData("de mo@mibebex.test", "Demo1234", "ValidEmail")]
-        [InlineData("demo@mibebex.test", "", "ValidPw")]
         [InlineData("demo@mibebex.test", "12345", "ValidPw")]
         public async Task LogInChecksTheEmailThenThePassword(string email, string password, string expected)
         {

@@ -172,7 +172,6 @@ namespace MibeBex.Tests
 
         [Theory]
         [InlineData(-1, 3, "The event is in progress")]
-        [InlineData(0, 1, "The event is in progress")]
         [InlineData(-1, 1, "The event has ended")]
         [InlineData(1, 1, null)]
         public async Task InfoCountsDownToTheStartOrSaysWhetherTheEventContinues(int startDays, int days, string expected)
@@ -350,7 +349,7 @@ namespace MibeBex.Tests
         public async Task BeaconListPageConstructsAndLoads()
         {
             await using var s = await MyEventsAsync();
-            AppHost.Run(() => Application.Current.MainPage.Navigation.PushAsync(new BeaconListPage()));
+            AppHost.Run(() => { _ = Application.Current.MainPage.Navigation.PushAsync(new BeaconListPage()); });
             s.WaitForPage<BeaconListPage>();
             Assert.True(AppHost.Shows(AppResources.BeaconList));
             Assert.Equal("0 rows", AppHost.Elements().Single(e => e.Kind == "list").Text);

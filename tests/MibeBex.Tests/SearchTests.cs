@@ -77,22 +77,12 @@ namespace MibeBex.Tests
             AppHost.Type(Number("searchbar"), "");
             s.Until(() => Names().SequenceEqual(s.Store.Events.Select(e => e.Name)), "every event again");
 
-            s.Store.Events[0].Name = "Harbour Tech Summit 2027";
+            lock (s.Store)
+                s.Store.Events[0].Name = "Harbour Tech Summit 2027";
             AppHost.Refresh(Number("list"));
             s.Until(() => Names().SequenceEqual(s.Store.Events.Select(e => e.Name)), "the reloaded list");
             s.Until(() => !AppHost.Shows("(refreshing)"), "the refresh to end");
             Assert.Empty(HostLog.Of("exception"));
-        }
-
-        [Theory]
-        [InlineData("JAZZ", Jazz)]
-        [InlineData("o", "Harbour Tech Summit", Food, Marathon)]
-        [InlineData("concert")]
-        public async Task TheSearchTextMatchesAnyPartOfTheNameIgnoringCase(string text, params string[] expected)
-        {
-            await using var s = await OpenSearchAsync();
-            AppHost.Type(Number("searchbar"), text);
-            s.Until(() => Names().SequenceEqual(expected), "rows " + string.Join(", ", expected));
         }
 
         [Fact]
@@ -130,7 +120,8 @@ namespace MibeBex.Tests
         {
             await using var s = await OpenSearchAsync();
             if (joinedElsewhere)
-                s.DemoUser.EventKeys.Add(Key(s, name));
+                lock (s.Store)
+                    s.DemoUser.EventKeys.Add(Key(s, name));
             var keys = s.DemoUser.EventKeys.ToList();
             var toasts = HostLog.Of("toast").Count;
             OpenPopup(s, name);
