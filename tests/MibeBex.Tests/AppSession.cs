@@ -31,6 +31,11 @@ namespace MibeBex.Tests
     {
         public const string DemoEmail = "demo@mibebex.test";
         public const string DemoPassword = "Demo1234";
+
+        // Seeded event keys (seed.json): the demo user's two events, and one they have not joined.
+        public const string Harbour = "63f62c32-961f-4fb4-bb6f-f734554660ac";
+        public const string Jazz = "f44b0bbd-7fad-442e-b81b-16def69e76a6";
+        public const string Food = "3600f3c2-e5e4-41c8-a8ca-223fe2b6397c";
         public static readonly Position DefaultPosition = new Position { Latitude = 40.7128, Longitude = -74.0060 };
 
         string settingsFile;

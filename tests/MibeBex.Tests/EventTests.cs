@@ -17,16 +17,13 @@ using Plugin.Permissions.Abstractions;
 using QuarolorService;
 using Xamarin.Forms;
 using Xunit;
+using static MibeBex.Tests.AppSession;
 
 namespace MibeBex.Tests
 {
     /// <summary>My events and an event's pages: the tabbed page, its four tabs and their popups.</summary>
     public class EventTests
     {
-        const string Harbour = "63f62c32-961f-4fb4-bb6f-f734554660ac";
-        const string Jazz = "f44b0bbd-7fad-442e-b81b-16def69e76a6";
-        const string Food = "3600f3c2-e5e4-41c8-a8ca-223fe2b6397c";
-
         /// <summary>The demo user on My events with their events listed; seed changes the store first.</summary>
         static async Task<AppSession> MyEventsAsync(Action<Store> seed = null)
         {

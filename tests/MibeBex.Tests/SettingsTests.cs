@@ -13,15 +13,12 @@ using Plugin.Settings;
 using QuarolorService;
 using Xamarin.Forms;
 using Xunit;
+using static MibeBex.Tests.AppSession;
 
 namespace MibeBex.Tests
 {
     public class SettingsTests
     {
-        // The demo user's two events (seed.json).
-        const string Summit = "63f62c32-961f-4fb4-bb6f-f734554660ac";
-        const string Jazz = "f44b0bbd-7fad-442e-b81b-16def69e76a6";
-
         /// <summary>Starts the app with the demo user's token and opens settings from My events' toolbar.</summary>
         static async Task<AppSession> OpenSettingsAsync(params string[] deviceTags)
         {
@@ -150,7 +147,7 @@ namespace MibeBex.Tests
         [Fact]
         public async Task ANewEmailIsSavedAndLogsOut()
         {
-            await using var s = await OpenSettingsAsync(Summit, Jazz);
+            await using var s = await OpenSettingsAsync(Harbour, Jazz);
             var user = s.DemoUser;
             Open<EmailPwPage>(s, Text("AccountInfo"));
             Open<UpdateEmail>(s, Text("Email"));
@@ -203,7 +200,7 @@ namespace MibeBex.Tests
         [Fact]
         public async Task ANewPasswordIsSavedAndLogsOut()
         {
-            await using var s = await OpenSettingsAsync(Summit, Jazz);
+            await using var s = await OpenSettingsAsync(Harbour, Jazz);
             Open<EmailPwPage>(s, Text("AccountInfo"));
             Open<UpdatePw>(s, Text("ChangePassword"));
             TypeEntries("Secret123", "Secret123");
@@ -240,7 +237,7 @@ namespace MibeBex.Tests
         [Fact]
         public async Task SwitchingAnEventsNotificationsDeletesOrSendsItsTag()
         {
-            await using var s = await OpenSettingsAsync(Summit);
+            await using var s = await OpenSettingsAsync(Harbour);
             Open<EventNotificationPage>(s, Text("NotificationSettings"));
             s.Until(() => AppHost.Elements().Count(e => e.Kind == "switch") == 2, "the events' switches");
             var switches = AppHost.Elements().Where(e => e.Kind == "switch").Select(e => e.Number).ToList();
@@ -253,8 +250,8 @@ namespace MibeBex.Tests
 
         // The device's tags decide each switch; with none at all every event is tagged and on.
         [Theory]
-        [InlineData(new string[0], "on,on", Summit + "," + Jazz)]
-        [InlineData(new[] { Summit }, "on,off", Summit)]
+        [InlineData(new string[0], "on,on", Harbour + "," + Jazz)]
+        [InlineData(new[] { Harbour }, "on,off", Harbour)]
         public async Task NotificationSwitchesFollowTheDeviceTags(string[] tags, string shown, string tagsAfter)
         {
             await using var s = await OpenSettingsAsync(tags);
