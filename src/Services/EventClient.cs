@@ -45,8 +45,8 @@ namespace MibeBex.Services
             client.DefaultRequestHeaders.Add("Authorization", "bearer " + token);
 			if ((Device.RuntimePlatform == Device.iOS) || (Device.RuntimePlatform == Device.Android))
 			{
-				// Accept-Language is added without a prior Remove, so each SetToken call on a
-				// phone appends another value.
+				// Removing first keeps only one Accept-Language value when the token is set again.
+				client.DefaultRequestHeaders.Remove("Accept-Language");
 				client.DefaultRequestHeaders.Add("Accept-Language", DependencyService.Get<ILocalize>().GetCurrentCultureInfo().ToString());
 			}
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using Quarolor.Contracts;
 using MibeBex.Helpers;
@@ -81,10 +82,10 @@ namespace MibeBex.ViewModels
         }
 
         /// <summary>
-        /// Adds only the count difference, taking items from the head of the fetched list, so it
+        /// Adds at most the count difference, taking items from the head of the fetched list, so it
         /// relies on newer announcements sitting first in that list. With 5 shown and 8 fetched,
         /// temp[2], temp[1] and temp[0] are inserted at the top in that order, keeping temp's
-        /// order.
+        /// order; one whose text is already shown is skipped.
         /// </summary>
         async void Refresh()
         {
@@ -100,7 +101,7 @@ namespace MibeBex.ViewModels
 
             for (int i = temp.Count - ItemSource.Count; i > 0; i--)
             {
-                if (temp.Count > ItemSource.Count)
+                if (!ItemSource.Any(a => a.Announce == temp[i - 1].Announce))
                 {
                     ItemSource.Insert(0, temp[i-1]);
                 }

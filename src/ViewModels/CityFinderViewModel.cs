@@ -115,13 +115,13 @@ namespace MibeBex.ViewModels
                 
 
 
-            // Matching is by case-insensitive substring, so toggling "York" also toggles "New
-            // York". Every match gets the same new state as the tapped city.
+            // Matching is by ID, so toggling "York" leaves "New York" as it is. Every match gets the
+            // same new state as the tapped city.
             if (city.IsFavourite)
             {
                 foreach(var c in Items)
                 {
-                    if (c.Name.ToLower().Contains(city.Name.ToLower()))
+                    if (c.ID == city.ID)
                     {
                         c.IsFavourite = false;
                     }
@@ -132,7 +132,7 @@ namespace MibeBex.ViewModels
             {
                 foreach(var c in Items)
                 {
-                    if (c.Name.ToLower().Contains(city.Name.ToLower()))
+                    if (c.ID == city.ID)
                     {
                         c.IsFavourite = true;
                     }
@@ -167,7 +167,7 @@ namespace MibeBex.ViewModels
 
                 foreach (var c in Items)
                 {
-                    if (c.Name.ToLower().Contains(_mySearchText.ToLower()))
+                    if (c.Name.ToLowerInvariant().Contains(_mySearchText.ToLowerInvariant()))
                     {
                         ItemSource.Add(c);
                     }

@@ -282,16 +282,16 @@ namespace MibeBex.ViewModels
                         }
                     }
                 }
-                //Add the event if both its name and time are new.
-                else if (ItemSource.Any(p => string.Equals(p.FlowName, item.FlowName)) == false && ItemSource.Any(p => string.Equals(p.FlowTime, item.FlowTime)) == false)
+                //Add the event if its time is new.
+                else if (ItemSource.Any(p => string.Equals(p.FlowTime, item.FlowTime)) == false)
                 {
                     //Insert in ascending order of time
-                    for (int i = 0; i < ItemSource.Count; i++)
+                    for (int i = 0; i <= ItemSource.Count; i++)
                     {
                         // FlowTime must parse as an invariant-culture number or this throws. The
-                        // list is kept in ascending order by that number. When ItemSource is empty
-                        // the loop never runs, so no new item is added.
-                        if (Convert.ToDouble(ItemSource[i].FlowTime, System.Globalization.CultureInfo.InvariantCulture) > Convert.ToDouble(item.FlowTime, System.Globalization.CultureInfo.InvariantCulture))
+                        // list is kept in ascending order by that number. An empty list takes the
+                        // item at 0.
+                        if (i == ItemSource.Count || Convert.ToDouble(ItemSource[i].FlowTime, System.Globalization.CultureInfo.InvariantCulture) > Convert.ToDouble(item.FlowTime, System.Globalization.CultureInfo.InvariantCulture))
                         {
                             ItemSource.Insert(i, item);
                             break;

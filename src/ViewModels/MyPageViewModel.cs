@@ -157,8 +157,9 @@ namespace MibeBex.ViewModels
         private EventModel _selectedItem;
 
         /// <summary>
-        /// Adds only events whose EventID is not already in ItemSource, so repeated refreshes do
-        /// not duplicate entries. Removed subscriptions are not pruned here.
+        /// Adds only events whose EventID is not already in Items, so repeated refreshes do not
+        /// duplicate entries, even while a search narrows ItemSource. Removed subscriptions are not
+        /// pruned here.
         /// </summary>
         private async void Refresh()
         {
@@ -168,7 +169,7 @@ namespace MibeBex.ViewModels
             // A null result from GetMyEvents would throw here; only an empty list is skipped.
             if (envelist.Count != 0)
             {
-                foreach (var item in envelist.Where(p => !ItemSource.Any(l => p.EventID == l.EventID)).ToList())
+                foreach (var item in envelist.Where(p => !Items.Any(l => p.EventID == l.EventID)).ToList())
                 {
                     ItemSource.Add(item);
                     // Items is the full list and ItemSource the filtered view; new events go into
@@ -205,17 +206,27 @@ namespace MibeBex.ViewModels
 
             var eventItem = item;
             // All detail data is awaited one call after another before navigating, so the loading
-            // dialog covers the whole fetch and the page opens fully populated.
-            var numberOfParticipant = (await DTOtoDataModelConverter.GetNumberOfParticipant(item.EventID)).ToString();
-            var eventCurrentDate = await DTOtoDataModelConverter.GetCurrentTime();
-            var eventFlowList = await GetFlowList(item);
-            var eventAnnounceList = await GetAnnounceList(item);
-            var eventSurveyList = await GetSurveyList(item.EventID);
+            // dialog covers the whole fetch and the page opens fully populated. A failure shows an
+            // error and the list stays.
+            try
+            {
+                var numberOfParticipant = (await DTOtoDataModelConverter.GetNumberOfParticipant(item.EventID)).ToString();
+                var eventCurrentDate = await DTOtoDataModelConverter.GetCurrentTime();
+                var eventFlowList = await GetFlowList(item);
+                var eventAnnounceList = await GetAnnounceList(item);
+                var eventSurveyList = await GetSurveyList(item.EventID);
 
 
 
 
-            ForthNavigation(new EventMomentTabbedPage(eventItem, numberOfParticipant, eventCurrentDate, eventFlowList, eventAnnounceList, eventSurveyList));
+                ForthNavigation(new EventMomentTabbedPage(eventItem, numberOfParticipant, eventCurrentDate, eventFlowList, eventAnnounceList, eventSurveyList));
+            }
+            catch (Exception)
+            {
+                LoadingUtil.Instance.Hide();
+                LoadingUtil.Instance.ShowError(AppResources.Error);
+                return;
+            }
 
             LoadingUtil.Instance.Hide();
         }
@@ -292,7 +303,7 @@ namespace MibeBex.ViewModels
                 foreach (var item in Items)
                 {
                     // An event with a null EventName would throw here.
-                    if (item.EventName.ToLower().Contains(this._mySearchText.ToLower()))
+                    if (item.EventName.ToLowerInvariant().Contains(this._mySearchText.ToLowerInvariant()))
                     {
                         ItemSource.Add(item);
                     }
@@ -336,9 +347,10 @@ namespace MibeBex.ViewModels
                 EventKey = item.EventID
             });
             if(result.Status == Quarolor.Contracts.Constants.EServiceResponseStatus.Success) {
-                // Removal happens only on a successful unsubscribe and only from ItemSource, so
-                // the event stays in Items and comes back when the search text is cleared.
+                // Removal happens only on a successful unsubscribe, from both lists, so the event
+                // does not come back when the search text changes.
                 ItemSource.Remove(item);
+                Items.Remove(item);
                 ToastUtil.Instance.Show(result.Data.Message);
             } else {
                 ToastUtil.Instance.Show(result.Message);

@@ -81,8 +81,8 @@ namespace MibeBex.ViewModels
                     // Registration does not return a token, so the same credentials are used to
                     // log in right away and the user never sees the login page.
                     var model = await DTOtoDataModelConverter.Login(Email, Password);
-                    // If login fails after a successful registration, nothing is shown and the
-                    // loading dialog stays up.
+                    // If login fails after a successful registration, the loading dialog is
+                    // hidden and the login error is shown.
                     if (model != null && model.access_token != null)
                     {
                         // The token is stored before the client is given it, and the client is
@@ -110,6 +110,11 @@ namespace MibeBex.ViewModels
                         App.Current.MainPage = new CustomNavigationPage(new CategoryListPage(await GetCategories()));
                         ToastUtil.Instance.Show(AppResources.SuccessRegister);
 
+                    }
+                    else
+                    {
+                        LoadingUtil.Instance.Hide();
+                        LoadingUtil.Instance.ShowError(AppResources.WrongLogin);
                     }
                 }
                 else

@@ -63,6 +63,7 @@ namespace MibeBex.ViewModels
         {
             base.LoadData();
             ActivityIndicator = true;
+            ItemSource.Clear();
             Items.Clear();
 
             foreach (var item in await DTOtoDataModelConverter.GetEvents())
@@ -75,7 +76,7 @@ namespace MibeBex.ViewModels
         }
 
         /// <summary>
-        /// Unlike LoadData, this clears ItemSource as well, so both lists end up holding exactly
+        /// Like LoadData, this clears ItemSource as well, so both lists end up holding exactly
         /// the freshly fetched events.
         /// </summary>
         private async void Refresh()
@@ -237,7 +238,7 @@ namespace MibeBex.ViewModels
             ItemSource.Clear();
             foreach (var item in Items)
             {
-                if (item.EventName.ToLower().Contains(_mySearchText.ToLower()))
+                if (item.EventName.ToLowerInvariant().Contains(_mySearchText.ToLowerInvariant()))
                 {
                     ItemSource.Add(item);
                 }

@@ -96,10 +96,14 @@ namespace MibeBex.ViewModels
                 // mismatch. NewEmail must be non-null here.
                 if (NewEmail.Equals(ReEmail))
                 {
-                    // The server message is shown, and the sign-out below follows in every case
-                    // once this call returns.
+                    // The server message is shown, and the sign-out below follows only when the
+                    // address was changed.
                     var result = await DTOtoDataModelConverter.UpdateEmail(NewEmail);
                     ToastUtil.Instance.Show(result.Message);
+                    if (!result.IsSuccess)
+                    {
+                        return;
+                    }
 
                     // The token is removed and push tags are deleted, so the user has to log in
                     // again with the new address.

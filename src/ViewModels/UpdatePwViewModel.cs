@@ -78,6 +78,10 @@ namespace MibeBex.ViewModels
                 {
                     var result = await DTOtoDataModelConverter.UpdatePassword(Password);
                     ToastUtil.Instance.Show(result.Message);
+                    if (!result.IsSuccess)
+                    {
+                        return;
+                    }
                     // After the update, the token is cleared and push tags are removed, so the old
                     // session cannot continue.
                     CrossSettings.Current.Remove("token");

@@ -117,6 +117,29 @@ namespace MibeBex.Tests
             Assert.Empty(HostLog.Of("exception"));
         }
 
+        [Fact]
+        public async Task RegisterWhoseLoginFailsEndsTheLoadingWithTheLoginError()
+        {
+            await using var s = await AppSession.StartAsync();
+            s.Launch();
+            s.WaitForPage<LoginPage>();
+            AppHost.Tap("No account yet? Register");
+            s.WaitForPage<RegisterPage>();
+            TypeAll("Ann", "ann@example.com", "Secret12", "Secret12");
+            AppHost.Tap("Register");
+            // The main thread waits for the account and changes its password before the app logs in.
+            AppHost.Run(() =>
+            {
+                s.Until(() => s.Store.FindUser("ann@example.com") != null, "the new account");
+                lock (s.Store)
+                    s.Store.FindUser("ann@example.com").Password = "Changed12";
+            });
+            ShowsOnce(s, "error", Text("WrongLogin"));
+            Assert.Equal(new[] { "loading", "hideloading" }, HostLog.Entries.Where(e => e.Kind.EndsWith("loading")).Select(e => e.Kind));
+            Assert.IsType<RegisterPage>(AppHost.VisiblePage);
+            Assert.Null(StoredToken);
+        }
+
         [Theory]
         [InlineData("   ", "ann@example.com", "Secret12", "Secret12", "ValidName")]
         [InlineData("Ann", "ann@example", "Secret12", "Secret12", "ValidEmail")]
@@ -177,14 +200,14 @@ namespace MibeBex.Tests
             AppHost.Type(search, "");
             Assert.Equal(all, AppHost.Rows());
 
-            // "York" is part of "New York", so both follow; "London" marked twice is unmarked again.
+            // "York" leaves "New York", whose name holds it, as it is; "London" marked twice is unmarked again.
             AppHost.Tap(Row("York").Number);
             AppHost.Tap(Row("London").Number);
             AppHost.Tap(Row("London").Number);
-            s.Until(() => all.Select(n => Marked(Row(n))).SequenceEqual(new[] { true, true, false, false }), "New York and York marked");
+            s.Until(() => all.Select(n => Marked(Row(n))).SequenceEqual(new[] { false, true, false, false }), "York marked");
             AppHost.Tap("Done");
             s.WaitForPage<MainPage>();
-            Assert.Equal(new[] { 1, 2 }, s.Store.FindUser("ann@example.com").CityIds.OrderBy(i => i));
+            Assert.Equal(new[] { 2 }, s.Store.FindUser("ann@example.com").CityIds.OrderBy(i => i));
             Assert.Empty(HostLog.Of("exception"));
         }
 

@@ -276,6 +276,29 @@ namespace MibeBex.Tests
             Assert.Equal(expected.Split(','), AppHost.Rows().Select(r => r.Replace(" | ", " ")));
         }
 
+        // A day with no rows takes the service's new flows; a flow whose time moves shows at its new time.
+        [Fact]
+        public async Task FlowRefreshFillsAnEmptyDayAndMovesAFlow()
+        {
+            await using var s = await MyEventsAsync(store =>
+            {
+                store.FindUser(AppSession.DemoEmail).EventKeys.Add(Food);
+                store.FindEvent(Food).Flows.Clear();
+            });
+            Open<FlowListTab>(s, Food);
+            Edit(s, Food, e => e.Flows.AddRange(new[]
+            {
+                new Flow { Id = 998, Day = 1, Time = "10.00", Name = "Tasting" },
+                new Flow { Id = 999, Day = 1, Time = "9.00", Name = "Stalls open" }
+            }));
+            Refresh(s);
+            Assert.Equal(new[] { "9.00 | Stalls open", "10.00 | Tasting" }, AppHost.Rows());
+
+            Edit(s, Food, e => e.Flows.Single(f => f.Id == 999).Time = "11.00");
+            Refresh(s);
+            Assert.Equal(new[] { "10.00 | Tasting", "11.00 | Stalls open" }, AppHost.Rows());
+        }
+
         [Fact]
         public async Task AnnouncementsNewestFirstOpenAsReadAndRefreshAddsNewOnTop()
         {
@@ -340,6 +363,11 @@ namespace MibeBex.Tests
             foreach (var row in taps.Split(','))
                 AppHost.Select(El("list"), int.Parse(row));
             Assert.Equal(chosen, string.Join(",", Items<CheckBoxModel>().Where(c => c.IsCheckBoxEnable).Select(c => c.TextField)));
+
+            // Done sends only a checked option.
+            AppHost.Tap(El("button", "Done"));
+            await Task.Delay(300);
+            s.Until(() => s.DemoUser.Answers.Count == (chosen == "" ? 0 : 1), "the answers");
         }
 
         [Fact]

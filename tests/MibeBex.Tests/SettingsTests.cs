@@ -195,6 +195,7 @@ namespace MibeBex.Tests
 
             Toasted(s, "The e-mail other@mibebex.test is already registered.");
             Assert.Equal(AppSession.DemoEmail, s.DemoUser.Email);
+            Assert.NotNull(Token);
         }
 
         [Fact]
@@ -214,6 +215,20 @@ namespace MibeBex.Tests
 
             Assert.False(LogIn(s, AppSession.DemoEmail, AppSession.DemoPassword));
             Assert.True(LogIn(s, AppSession.DemoEmail, "Secret123"));
+        }
+
+        [Fact]
+        public async Task APasswordTheServiceRefusesKeepsTheUserLoggedIn()
+        {
+            await using var s = await OpenSettingsAsync();
+            Open<EmailPwPage>(s, Text("AccountInfo"));
+            Open<UpdatePw>(s, Text("ChangePassword"));
+            TypeEntries("      ", "      ");
+            AppHost.Tap(Text("Done"));
+
+            Toasted(s, "The password is empty.");
+            Assert.Equal(AppSession.DemoPassword, s.DemoUser.Password);
+            Assert.NotNull(Token);
         }
 
         [Theory]

@@ -52,6 +52,7 @@ namespace MibeBex.CustomControls.ViewCells
             // organizer stay in the row.
             if (!(this.BindingContext is FavouriteOrganizerModel organizer))
             {
+                base.OnBindingContextChanged();
                 return;
             }
 

@@ -22,6 +22,7 @@ namespace MibeBex.CustomControls.ViewCells
             // Without an event, the logo stays empty and the labels keep their text.
             if (item == null)
             {
+                base.OnBindingContextChanged();
                 return;
             }
             this.img.Source = item.LogoUrl;

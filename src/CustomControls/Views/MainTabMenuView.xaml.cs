@@ -91,7 +91,7 @@ namespace MibeBex.CustomControls.Views
                     mapButton.FadeTo(0, delay),
                     infoButton.FadeTo(0, delay),
                     contactUsButton.FadeTo(0, delay),
-                    menuButton.TranslateTo(0, -5, delay));
+                    menuButton.TranslateTo(0, 0, delay));
                 // Hidden only after the fades finish, so closing does not cut the animation short.
                 shareButton.IsVisible = false;
                 mapButton.IsVisible = false;

@@ -41,7 +41,7 @@ namespace MibeBex.Pages.EventMomentPages
 
         void OnMainPageTabSizeChanged(object sender, EventArgs e)
         {
-            if (Width * Height < 0)
+            if (Width < 0 || Height < 0)
             {
                 //Viewmodel or Page not init completely
                 return;

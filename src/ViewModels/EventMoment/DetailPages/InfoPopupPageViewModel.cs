@@ -21,6 +21,7 @@ namespace MibeBex.ViewModels.EventMoment.DetailPages
         private string numOfPeople;
         private string remainingTime;
         private DateTime CurrentTime { get; set; }
+        private bool closed;
         
         public ICommand OkCommand { get; private set; }
         public InfoPopupPageViewModel(EventModel eventModel, DateTime currentTime)
@@ -118,10 +119,15 @@ namespace MibeBex.ViewModels.EventMoment.DetailPages
         }
         /// <summary>
         /// Once the start is reached, the event has ended if start plus NumOfDay days is before
-        /// CurrentTime, and is continuing otherwise. Returning false stops the timer for good.
+        /// CurrentTime, and is continuing otherwise. Returning false stops the timer for good, as
+        /// it does once the popup is cleaned up.
         /// </summary>
         private bool TimerElapsed()
         {
+            if (closed)
+            {
+                return false;
+            }
             var difTime = EventItem.EventDate.Subtract(CurrentTime);
             if (difTime.TotalSeconds <= 0)
             {
@@ -152,6 +158,7 @@ namespace MibeBex.ViewModels.EventMoment.DetailPages
         {
             base.CleanupPage();
 
+            closed = true;
             RemainingTime = null;
             LogoUrl = null;
             Name = null;

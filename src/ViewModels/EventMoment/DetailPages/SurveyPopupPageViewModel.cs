@@ -92,11 +92,11 @@ namespace MibeBex.ViewModels.EventMoment.DetailPages
         }
 
         /// <summary>
-        /// Nothing happens until a row has been tapped. Then the last tapped option is submitted.
+        /// Nothing happens until an option is checked. Then the checked option is submitted.
         /// </summary>
         private async void Done()
         {
-            if (oldSelectedEvent == null)
+            if (oldSelectedEvent == null || !oldSelectedEvent.IsCheckBoxEnable)
             {
                 return;
             }

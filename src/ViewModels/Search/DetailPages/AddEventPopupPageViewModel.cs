@@ -28,6 +28,7 @@ namespace MibeBex.ViewModels.Search.DetailPages
         private string numOfPeople;
         private string duration;
         private string startTime;
+        private bool adding;
 
         public ICommand AddCommand { get; private set; }
         public ICommand CancelCommand { get; private set; }
@@ -57,13 +58,14 @@ namespace MibeBex.ViewModels.Search.DetailPages
         }
 
         /// <summary>
-        /// The service is called only when the event is not already in MySource. If it is, a tap
-        /// does nothing and the popup stays open.
+        /// The service is called only when the event is not already in MySource, and once. If it
+        /// is, a tap does nothing and the popup stays open.
         /// </summary>
         private async void Add()
         {
-            if (!MySource.Contains(EventItem))
+            if (!adding && !MySource.Contains(EventItem))
             {
+                adding = true;
                 var response = await App.EventClient.SubscribeEvent(new EventSubscribeDTO
                 {
                     EventKey = EventItem.EventID
