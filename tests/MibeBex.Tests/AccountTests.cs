@@ -33,7 +33,7 @@ namespace MibeBex.Tests
 
         static void ShowsOnce(AppSession s, string kind, string text) => s.Until(() => HostLog.Of(kind).Contains(text), kind + " \"" + text + "\"");
 
-        /// <summary>Opens the register page from the login page and registers Ann; waits for the interests page.</summary>
+        /// <summary>Opens the register page from the login page and registers Ann.</summary>
         static void RegisterAnn(AppSession s)
         {
             s.Launch();
@@ -42,7 +42,6 @@ namespace MibeBex.Tests
             s.WaitForPage<RegisterPage>();
             TypeAll("Ann", "ann@example.com", "Secret12", "Secret12");
             AppHost.Tap("Register");
-            s.WaitForPage<CategoryListPage>();
         }
 
         [Fact]
@@ -121,12 +120,7 @@ namespace MibeBex.Tests
         public async Task RegisterWhoseLoginFailsEndsTheLoadingWithTheLoginError()
         {
             await using var s = await AppSession.StartAsync();
-            s.Launch();
-            s.WaitForPage<LoginPage>();
-            AppHost.Tap("No account yet? Register");
-            s.WaitForPage<RegisterPage>();
-            TypeAll("Ann", "ann@example.com", "Secret12", "Secret12");
-            AppHost.Tap("Register");
+            RegisterAnn(s);
             // The main thread waits for the account and changes its password before the app logs in.
             AppHost.Run(() =>
             {
@@ -168,6 +162,7 @@ namespace MibeBex.Tests
         {
             await using var s = await AppSession.StartAsync();
             RegisterAnn(s);
+            s.WaitForPage<CategoryListPage>();
             AppHost.Tap("Done");
             ShowsOnce(s, "toast", Text("leastCategory"));
             Assert.IsType<CategoryListPage>(AppHost.VisiblePage);
@@ -187,6 +182,7 @@ namespace MibeBex.Tests
         {
             await using var s = await AppSession.StartAsync();
             RegisterAnn(s);
+            s.WaitForPage<CategoryListPage>();
             AppHost.Tap(AppHost.Elements().First(e => e.Text == "CategoryButton").Number);
             AppHost.Tap("Done");
             s.WaitForPage<CityFinderPage>();
