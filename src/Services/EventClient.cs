@@ -52,12 +52,11 @@ namespace MibeBex.Services
         }
 
         /// <summary>
-        /// Removes the header whose name equals the argument, so callers must pass a header name,
-        /// not the token value.
+        /// Removes the request header of this name.
         /// </summary>
-        public void RemoveToken(string token)
+        public void RemoveToken(string name)
         {
-            client.DefaultRequestHeaders.Remove(token);
+            client.DefaultRequestHeaders.Remove(name);
         }
 
         public async Task<UserModel> GetUser()

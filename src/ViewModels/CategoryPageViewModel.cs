@@ -35,11 +35,10 @@ namespace MibeBex.ViewModels
         private async void Done()
         {
 
-            // These are the ids of the categories the user has marked as chosen; at least one is
-            // required before anything is saved.
-            var checkedCommand = this.ItemSource.Where(p => p.categoryButton.IsChosen == true).Select(x => x.CategoryId).ToArray();
+            // At least one chosen category is required before anything is saved.
+            var chosenIds = this.ItemSource.Where(p => p.categoryButton.IsChosen == true).Select(x => x.CategoryId).ToArray();
 
-            if (checkedCommand.Length < 1)
+            if (chosenIds.Length < 1)
             {
                 ToastUtil.Instance.Show(AppResources.leastCategory);
                 return;
@@ -48,7 +47,7 @@ namespace MibeBex.ViewModels
             await DTOtoDataModelConverter.PostFilter(new AddQuarolorFilterDTO()
             {
                 QuarolorFilterType = 1,
-                QuarolorFilterId = checkedCommand
+                QuarolorFilterId = chosenIds
             });
 
             // When the stack holds exactly three pages, the selection is only saved and navigation
@@ -59,15 +58,13 @@ namespace MibeBex.ViewModels
                 return;
             }
 
-            // This local list hides the ItemSource property; it holds cities for the next page,
-            // not categories.
-            var ItemSource = new ObservableCollection<CityModel>();
+            var cities = new ObservableCollection<CityModel>();
             foreach (var item in await DTOtoDataModelConverter.GetCities())
             {
-                ItemSource.Add(item);
+                cities.Add(item);
             }
 
-            ForthNavigation(new CityFinderPage(ItemSource));
+            ForthNavigation(new CityFinderPage(cities));
         }
 
         public override void CleanupPage()

@@ -164,12 +164,12 @@ namespace MibeBex.ViewModels
         private async void Refresh()
         {
             IsRefreshing = true;
-            List<EventModel> envelist = await DTOtoDataModelConverter.GetMyEvents();
+            List<EventModel> myEvents = await DTOtoDataModelConverter.GetMyEvents();
 
             // A null result from GetMyEvents would throw here; only an empty list is skipped.
-            if (envelist.Count != 0)
+            if (myEvents.Count != 0)
             {
-                foreach (var item in envelist.Where(p => !Items.Any(l => p.EventID == l.EventID)).ToList())
+                foreach (var item in myEvents.Where(p => !Items.Any(l => p.EventID == l.EventID)).ToList())
                 {
                     ItemSource.Add(item);
                     // Items is the full list and ItemSource the filtered view; new events go into

@@ -97,7 +97,7 @@ namespace MibeBex.Pages.SearchPages
             {
                 // Every cell shares the view model's EventSelectedCommand and passes its own event
                 // as the parameter. The cells differ only by the parameter.
-                EventSearchCellView newsListCell = new EventSearchCellView
+                EventSearchCellView eventCell = new EventSearchCellView
                 {
                     BindingContext = item,
                     HeightRequest = 150,
@@ -108,7 +108,7 @@ namespace MibeBex.Pages.SearchPages
                 };
 
 
-                CollectionLists.Add(newsListCell);
+                CollectionLists.Add(eventCell);
             }
             return CollectionLists;
         }

@@ -104,17 +104,17 @@ namespace MibeBex.Pages.SearchPages
             bool result = await AlertUtil.Instance.Confirm(AppResources.EventEmail + list[0].EventEmail + "\n" + AppResources.EventDate + list[0].EventDate + "\n" + AppResources.EventDay + list[0].NumOfDay + " " + AppResources.Day + "\n" + AppResources.EventAddress + list[0].Location.Address, AppResources.EventInfo, AppResources.Add, AppResources.Cancel);
             if (result)
             {
-                ServiceResponseDTO<ResultDTO> result1 = await App.EventClient.SubscribeEvent(new EventSubscribeDTO { EventKey = list[0].EventID });
-                if (result1.Status == Quarolor.Contracts.Constants.EServiceResponseStatus.Success)
+                ServiceResponseDTO<ResultDTO> response = await App.EventClient.SubscribeEvent(new EventSubscribeDTO { EventKey = list[0].EventID });
+                if (response.Status == Quarolor.Contracts.Constants.EServiceResponseStatus.Success)
                 {
-                    ToastUtil.Instance.Show(result1.Data.Message);
+                    ToastUtil.Instance.Show(response.Data.Message);
                     // Both outcomes show a toast and replace MainPage with a fresh navigation
                     // root, which discards the current stack.
                     Application.Current.MainPage = new CustomNavigationPage(new MainPage());
                 }
                 else
                 {
-                    ToastUtil.Instance.Show(result1.Message);
+                    ToastUtil.Instance.Show(response.Message);
                     Application.Current.MainPage = new CustomNavigationPage(new MainPage());
                 }
 

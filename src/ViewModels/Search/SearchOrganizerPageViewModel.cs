@@ -42,7 +42,7 @@ namespace MibeBex.ViewModels.Search
         {
             base.LoadData();
 
-            var event1 = new FavouriteOrganizerModel
+            var organizer1 = new FavouriteOrganizerModel
             {
                 Name =  "organizer1",
 
@@ -63,7 +63,7 @@ namespace MibeBex.ViewModels.Search
 
             };
 
-            var event2 = new FavouriteOrganizerModel
+            var organizer2 = new FavouriteOrganizerModel
             {
                 Name =  "organizer2",
 
@@ -103,16 +103,16 @@ namespace MibeBex.ViewModels.Search
 
             // Ten rows alternate between only two objects. Each object appears five times, so a
             // change to one shows in five rows.
-            ItemSource.Add(event1);
-            ItemSource.Add(event2);
-            ItemSource.Add(event1);
-            ItemSource.Add(event2);
-            ItemSource.Add(event1);
-            ItemSource.Add(event2);
-            ItemSource.Add(event1);
-            ItemSource.Add(event2);
-            ItemSource.Add(event1);
-            ItemSource.Add(event2);
+            ItemSource.Add(organizer1);
+            ItemSource.Add(organizer2);
+            ItemSource.Add(organizer1);
+            ItemSource.Add(organizer2);
+            ItemSource.Add(organizer1);
+            ItemSource.Add(organizer2);
+            ItemSource.Add(organizer1);
+            ItemSource.Add(organizer2);
+            ItemSource.Add(organizer1);
+            ItemSource.Add(organizer2);
         }
 
         void EventSelected(SearchEventModel item)

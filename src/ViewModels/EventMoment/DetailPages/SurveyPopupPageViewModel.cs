@@ -16,7 +16,7 @@ namespace MibeBex.ViewModels.EventMoment.DetailPages
     {
         private SurveyQModel SurveyDetail { get; set; }
         private List<SurveyAModel> AnswerList;
-        private CheckBoxModel oldSelectedEvent;
+        private CheckBoxModel oldSelectedOption;
         private string _question;
         public ObservableCollection<CheckBoxModel> ItemSource { get; }
         private CheckBoxModel _selectedItem;
@@ -66,27 +66,27 @@ namespace MibeBex.ViewModels.EventMoment.DetailPages
 
         /// <summary>
         /// Tapping the current row toggles it. Tapping another row unchecks the previous one and
-        /// checks the new one. oldSelectedEvent keeps the last tapped row even after it is toggled
+        /// checks the new one. oldSelectedOption keeps the last tapped row even after it is toggled
         /// off.
         /// </summary>
         public void CheckorUncheck(CheckBoxModel selected)
         {
-            if (oldSelectedEvent == selected)
+            if (oldSelectedOption == selected)
             {
                 selected.IsCheckBoxEnable = !(selected.IsCheckBoxEnable);
                 selected.OnPropertyChanged(nameof(CheckBoxModel.IsCheckBoxEnable));
             }
             else
             {
-                if (oldSelectedEvent != null)
+                if (oldSelectedOption != null)
                 {
-                    oldSelectedEvent.IsCheckBoxEnable = false;
-                    oldSelectedEvent.OnPropertyChanged(nameof(CheckBoxModel.IsCheckBoxEnable));
+                    oldSelectedOption.IsCheckBoxEnable = false;
+                    oldSelectedOption.OnPropertyChanged(nameof(CheckBoxModel.IsCheckBoxEnable));
                 }
                 selected.IsCheckBoxEnable = true;
                 selected.OnPropertyChanged(nameof(CheckBoxModel.IsCheckBoxEnable));
             }
-            oldSelectedEvent = selected;
+            oldSelectedOption = selected;
 
 
         }
@@ -96,11 +96,11 @@ namespace MibeBex.ViewModels.EventMoment.DetailPages
         /// </summary>
         private async void Done()
         {
-            if (oldSelectedEvent == null || !oldSelectedEvent.IsCheckBoxEnable)
+            if (oldSelectedOption == null || !oldSelectedOption.IsCheckBoxEnable)
             {
                 return;
             }
-            await DTOtoDataModelConverter.SubmitAnswer(SurveyDetail.QuestionId, oldSelectedEvent.CheckBoxId);
+            await DTOtoDataModelConverter.SubmitAnswer(SurveyDetail.QuestionId, oldSelectedOption.CheckBoxId);
             // IsAnswered is set only after the submit completes, and the popup closes afterwards.
             SurveyDetail.IsAnswered = true;
             SurveyDetail.OnPropertyChanged(nameof(SurveyQModel.IsAnswered));
