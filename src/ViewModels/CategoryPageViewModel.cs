@@ -46,7 +46,7 @@ namespace MibeBex.ViewModels
 
             await DTOtoDataModelConverter.PostFilter(new AddQuarolorFilterDTO()
             {
-                QuarolorFilterType = 1,
+                QuarolorFilterType = (int)Quarolor.Contracts.Common.BeautyContent.QuarolorFilterTypes.Category,
                 QuarolorFilterId = chosenIds
             });
 

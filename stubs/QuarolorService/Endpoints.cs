@@ -9,6 +9,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Quarolor.Contracts;
+using Quarolor.Contracts.Common.BeautyContent;
 using Quarolor.Contracts.Constants;
 using Quarolor.Contracts.DataTransferObjects;
 using Quarolor.Contracts.DataTransferObjects.Account;
@@ -220,11 +221,11 @@ namespace QuarolorService
                     return Refuse("There is no such filter type.");
                 var ids = (m.QuarolorFilterId ?? new int[0]).Distinct().ToList();
                 if (ids.Any(id => !list.Any(f => f.Id == id)))
-                    return Refuse(m.QuarolorFilterType == 1 ? "There is no such category." : "There is no such city.");
+                    return Refuse(m.QuarolorFilterType == (int)QuarolorFilterTypes.Category ? "There is no such category." : "There is no such city.");
                 var mine = user.FilterIds(m.QuarolorFilterType);
                 mine.Clear();
                 mine.AddRange(ids);
-                return Ok(new ResultDTO { Message = m.QuarolorFilterType == 1 ? "Your categories have been saved." : "Your cities have been saved." });
+                return Ok(new ResultDTO { Message = m.QuarolorFilterType == (int)QuarolorFilterTypes.Category ? "Your categories have been saved." : "Your cities have been saved." });
             });
         }
 

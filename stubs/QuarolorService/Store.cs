@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
+using Quarolor.Contracts.Common.BeautyContent;
 
 namespace QuarolorService
 {
@@ -40,7 +41,7 @@ namespace QuarolorService
 
         public Event FindEvent(string key) => Events.FirstOrDefault(e => e.Key == key);
 
-        public List<Filter> FilterList(int type) => type == 1 ? Categories : type == 2 ? Cities : null;
+        public List<Filter> FilterList(int type) => type == (int)QuarolorFilterTypes.Category ? Categories : type == (int)QuarolorFilterTypes.City ? Cities : null;
     }
 
     /// <summary>A category (filter type 1) or a city (filter type 2).</summary>
@@ -65,7 +66,7 @@ namespace QuarolorService
         /// <summary>Survey answers: question id to option id.</summary>
         public Dictionary<int, int> Answers { get; set; } = new Dictionary<int, int>();
 
-        public List<int> FilterIds(int type) => type == 1 ? CategoryIds : CityIds;
+        public List<int> FilterIds(int type) => type == (int)QuarolorFilterTypes.Category ? CategoryIds : CityIds;
     }
 
     public class Event

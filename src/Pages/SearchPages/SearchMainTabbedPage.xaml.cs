@@ -25,7 +25,7 @@ namespace MibeBex.Pages.SearchPages
 
             // Only on Android is the navigation bar shown while this page is visible.
             // OnDisappearing hides it again.
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
                 NavigationPage.SetHasNavigationBar(this, true);
         }
 
@@ -33,7 +33,7 @@ namespace MibeBex.Pages.SearchPages
         {
             base.OnDisappearing();
 
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
                 NavigationPage.SetHasNavigationBar(this, false);
         }
 
