@@ -207,8 +207,7 @@ namespace MibeBex.Services
 
 		public async Task<ServiceResponseDTO<ResultDTO>> PostAnswer(SurvayAnswerDTO answer)
 		{
-			var answerResult = await ToService<SurvayAnswerDTO, ResultDTO>.Post(client, answer, "/api/survay/survayanswer");
-            return answerResult;
+			return await ToService<SurvayAnswerDTO, ResultDTO>.Post(client, answer, "/api/survay/survayanswer");
 		}
 
 		public async Task<ServiceResponseDTO<QuarolorFilterDTO[]>> GetCategories()

@@ -27,8 +27,7 @@ namespace MibeBex.ViewModels
             get { return _selectedItem; }
             // The assigned value is discarded and null is stored, so a tapped row never stays
             // selected.
-            set { _selectedItem = value;
-                _selectedItem = null;
+            set { _selectedItem = null;
                 OnPropertyChanged("SelectedItem");
                 
             }

@@ -165,11 +165,10 @@ namespace MibeBex.ViewModels
             // already gone even if that call throws.
             CrossSettings.Current.Remove("token");
 
-            var OneSignal = Com.OneSignal.OneSignal.Current;
             // The user's tags are fetched and then deleted from OneSignal, so this device stops
             // matching the user's push targets.
             var list = await DTOtoDataModelConverter.GetUserTags();
-            OneSignal.DeleteTags(list);
+            Com.OneSignal.OneSignal.Current.DeleteTags(list);
 
             var navStack = Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack;
 

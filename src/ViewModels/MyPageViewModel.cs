@@ -204,7 +204,6 @@ namespace MibeBex.ViewModels
         {
             LoadingUtil.Instance.Show(AppResources.Loading);
 
-            var eventItem = item;
             // All detail data is awaited one call after another before navigating, so the loading
             // dialog covers the whole fetch and the page opens fully populated. A failure shows an
             // error and the list stays.
@@ -219,7 +218,7 @@ namespace MibeBex.ViewModels
 
 
 
-                ForthNavigation(new EventMomentTabbedPage(eventItem, numberOfParticipant, eventCurrentDate, eventFlowList, eventAnnounceList, eventSurveyList));
+                ForthNavigation(new EventMomentTabbedPage(item, numberOfParticipant, eventCurrentDate, eventFlowList, eventAnnounceList, eventSurveyList));
             }
             catch (Exception)
             {

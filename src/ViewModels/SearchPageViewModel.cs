@@ -135,7 +135,7 @@ namespace MibeBex.ViewModels
 
                     // Push the map only when it is not already the top page, so a quick second
                     // request cannot stack two map pages.
-                    if(listStack[(listStack.Count - 1)].GetType() != typeof(SearchMapPage))
+                    if(listStack[listStack.Count - 1].GetType() != typeof(SearchMapPage))
                     {
                         // A lookup that is not done within five seconds fails, and like any other
                         // failure here it shows the location alert and re-enables the button.

@@ -88,8 +88,6 @@ namespace MibeBex.ViewModels
 
         async void EntryCompleted()
         {
-            var toastConfig = new Acr.UserDialogs.ToastConfig("");
-
             if (EmailValidator1 && EmailValidator2)
             {
                 // string.Equals is ordinal and case-sensitive, so "A@x" and "a@x" count as a
@@ -109,9 +107,8 @@ namespace MibeBex.ViewModels
                     // again with the new address.
                     CrossSettings.Current.Remove("token");
 
-                    var OneSignal = Com.OneSignal.OneSignal.Current;
                     var list = await DTOtoDataModelConverter.GetUserTags();
-                    OneSignal.DeleteTags(list);
+                    Com.OneSignal.OneSignal.Current.DeleteTags(list);
 
                     var navStack = Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack;
 

@@ -85,9 +85,8 @@ namespace MibeBex.ViewModels
                     // After the update, the token is cleared and push tags are removed, so the old
                     // session cannot continue.
                     CrossSettings.Current.Remove("token");
-                    var OneSignal = Com.OneSignal.OneSignal.Current;
                     var list = await DTOtoDataModelConverter.GetUserTags();
-                    OneSignal.DeleteTags(list);
+                    Com.OneSignal.OneSignal.Current.DeleteTags(list);
                     var navStack = Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack;
 
                     // Skips the reset when LoginPage is already the top page.

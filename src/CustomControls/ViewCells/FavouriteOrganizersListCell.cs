@@ -39,7 +39,7 @@ namespace MibeBex.CustomControls.ViewCells
 
         public object CommandParameter
         {
-            get { return (object)GetValue(CommandParameterProperty); }
+            get { return GetValue(CommandParameterProperty); }
             set { SetValue(CommandParameterProperty, value); }
         }
         #endregion

@@ -11,8 +11,8 @@ namespace MibeBex.CustomControls.Views
         /// <summary>
         /// The name label binds to this property through x:Reference to this view.
         /// </summary>
-        public static readonly BindableProperty CategoryNameProperty = BindableProperty.Create("CategoryName", typeof(string), typeof(CategoryView), null, BindingMode.OneWay, null, null, null, null);
-        public static readonly BindableProperty CategoryExplainProperty = BindableProperty.Create("CategoryExplain", typeof(string), typeof(CategoryView), null, BindingMode.OneWay, null, null, null, null);
+        public static readonly BindableProperty CategoryNameProperty = BindableProperty.Create("CategoryName", typeof(string), typeof(CategoryView), null, BindingMode.OneWay);
+        public static readonly BindableProperty CategoryExplainProperty = BindableProperty.Create("CategoryExplain", typeof(string), typeof(CategoryView), null, BindingMode.OneWay);
         public CategoryButton categoryButton;
 
         public string CategoryName
